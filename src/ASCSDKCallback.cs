@@ -7,6 +7,7 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
+using Ad;
 
 public class ASCSDKCallback : MonoBehaviour
 {

@@ -380,7 +380,7 @@ public class Car : SingletonMono<Car>
     private bool IsSlingExitPerfect() {
         int rot = Mathf.RoundToInt((transform.eulerAngles.z % 180) / 45);
 
-        bool isHorizontal = (rot == 0 || rot == 3);
+        bool isHorizontal = (rot == 0 || rot == 4);
 
         float dist = 0;
         if (isHorizontal) {

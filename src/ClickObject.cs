@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using Ad;
 
 
 public class ClickObject : MonoBehaviour

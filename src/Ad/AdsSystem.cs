@@ -138,6 +138,7 @@ namespace Ad
 			ASCSDKInterface.Instance.OnVideoCallBack = VideoDelegate;
 			ASCSDKInterface.Instance.OnLoginSuc = LoginDelegate;
 			ASCSDKInterface.Instance.OnLogout = LoginOutDelegate;
+			ASCSDKInterface.Instance.OnPayCallBack = (status, productId) => PayDelegate (status);
 			SubmitGameData (3);
 		}
 

@@ -1,0 +1,9 @@
+/*
+ * The game's states, announced by GameplayController.onSatateChanged.
+ */
+public enum states
+{
+    MENU,
+    PLAY,
+    DEATH
+}
