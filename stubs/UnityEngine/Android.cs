@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected Type javaClass;
 
@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return (T)Call(methodName, args); }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -30,7 +30,6 @@ namespace UnityEngine
         // The touch (mouse button 0): pressed or let go on the next frame.
         public static void Touch(bool down, Vector3 at)
         {
-            Input.held = down;
             Input.mousePosition = at;
             if (down) { Input.downFrame = Time.frameCount + 1; } else { Input.upFrame = Time.frameCount + 1; }
         }
@@ -48,7 +47,6 @@ namespace UnityEngine
             foreach (var go in World.objects.Where(o => o.transform.parent == null).ToArray()) { World.DestroyNow(go); }
             World.routines.Clear(); World.invokes.Clear(); World.destroys.Clear(); World.messages.Clear();
             World.pairs.Clear(); World.pendingScene = null;
-            Input.held = false;
         }
     }
 
@@ -290,17 +288,15 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, D, Escape }
+    public enum KeyCode { D, Escape }
 
     public static class Input
     {
-        internal static bool held;
         internal static int downFrame = -1, upFrame = -1;
         internal static Dictionary<KeyCode, int> keyDown = new Dictionary<KeyCode, int>(), keyUp = new Dictionary<KeyCode, int>();
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keyDown.TryGetValue(key, out int f) && f == Time.frameCount; }
         public static bool GetKeyUp(KeyCode key) { return keyUp.TryGetValue(key, out int f) && f == Time.frameCount; }
     }
