@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
         internal virtual void Box(out Vector2 min, out Vector2 max) { min = max = transform.position; }
     }
 
