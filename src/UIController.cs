@@ -63,6 +63,7 @@ public class UIController : SingletonMono<UIController>
                 break;
             case states.DEATH:
                 _panelGame.SetActive(false);
+                StartCoroutine(SecondChance());
                 break;
         }
     }

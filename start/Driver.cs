@@ -1,13 +1,15 @@
 /*
  * Typed input, a line each: "wait S" runs S seconds of frames, "down [X Y]" and "up" press and let
  * go of the touch, "key NAME" presses and lets go of a key, "click NAME" clicks the Button of that
- * name. Each answers with one status line: the state, score and stars, the car, the panels and the
- * texts shown.
+ * name, "drag NAME" drags from the object of that name. Each answers with one status line: the
+ * state, score and stars, the car and its look, the panels, the texts and the images shown; a typed
+ * mistake is answered with what is wrong.
  */
 using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Driver
@@ -19,13 +21,19 @@ public static class Driver
         switch (words[0])
         {
             case "wait":
-                Frames.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                float seconds;
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { return "wait takes seconds, e.g. wait 1.5"; }
+                Frames.Run(seconds);
                 break;
             case "down":
                 string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                Frames.Touch(true, xy.Length == 2
-                    ? new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0)
-                    : new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+                float x = Screen.width / 2f, y = Screen.height / 2f;
+                if (xy.Length != 0 && (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                    || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)))
+                {
+                    return "down takes a screen pixel X Y, or nothing";
+                }
+                Frames.Touch(true, new Vector3(x, y, 0));
                 Frames.Step();
                 break;
             case "up":
@@ -45,10 +53,32 @@ public static class Driver
                 button.onClick.Invoke();
                 Frames.Step();
                 break;
+            case "drag":
+                GameObject from = GameObject.Find(rest);
+                if (from == null) { return "no object " + rest + " shown"; }
+                // As the event system does: pressing a button selects it; the nearest handlers on
+                // the object or above it get the drag's beginning and end.
+                var drag = new PointerEventData { selectedObject = from.GetComponent<Button>() != null ? from : null };
+                IBeginDragHandler begin = Nearest<IBeginDragHandler>(from.transform);
+                IEndDragHandler end = Nearest<IEndDragHandler>(from.transform);
+                if (begin == null && end == null) { return "nothing to drag at " + rest; }
+                begin?.OnBeginDrag(drag);
+                end?.OnEndDrag(drag);
+                break;
             default:
                 return "unknown command: " + line;
         }
         return Status();
+    }
+
+    static T Nearest<T>(Transform t) where T : class
+    {
+        for (; t != null; t = t.parent)
+        {
+            T handler = t.GetComponent<T>();
+            if (handler != null) { return handler; }
+        }
+        return null;
     }
 
     public static string Status()
@@ -66,6 +96,11 @@ public static class Driver
         {
             Transform car = Car.instance.transform;
             s += string.Format(CultureInfo.InvariantCulture, " car ({0:F1}, {1:F1}) heading {2:F0}", car.position.x, car.position.y, car.eulerAngles.z);
+            SpriteRenderer look = car.GetComponentInChildren<CarSprite>().GetComponent<SpriteRenderer>();
+            Transform items = ShopItemContainer.instance.transform;
+            ShopItem item = Enumerable.Range(0, items.childCount).Select(i => items.GetChild(i).GetComponent<ShopItem>())
+                .FirstOrDefault(i => i.sprite.sprite == look.sprite);
+            s += " look " + (!look.enabled ? "hidden" : item != null ? item.name : "none");
         }
         GameObject canvas = GameObject.Find("Canvas");
         if (canvas != null)
@@ -75,6 +110,9 @@ public static class Driver
             s += " | panels: " + string.Join(", ", panels);
             var texts = canvas.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0).Select(t => t.name + "=\"" + t.text + "\"");
             s += " | texts: " + string.Join(", ", texts);
+            var images = canvas.GetComponentsInChildren<Image>().Select(i => i.transform.parent.name + "/" + i.name
+                + (i.color.Equals(Color.black) ? " black" : "") + (i.fillAmount < 1 ? i.fillAmount.ToString(" 0.00", CultureInfo.InvariantCulture) : ""));
+            s += " | images: " + string.Join(", ", images);
         }
         return s;
     }

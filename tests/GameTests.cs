@@ -140,12 +140,19 @@ public class GameTests
         Player.Open(Scenes.Game);
         Player.Do("click Play");
         Player.Crash();
+        Image fill = Player.Find("Fill").GetComponent<Image>();
+        float waiting = fill.fillAmount;
+        Assert.InRange(waiting, 0.9f, 1f);
+        Player.Do("wait 0.5");
+        Assert.Equal(waiting - 0.1f, fill.fillAmount, 2);
         Player.Do("click SecondChance");
         Assert.Equal(states.PLAY, GameplayController.instance.state);
         Assert.False(Shown("GUIOneMoreChance"));
         Assert.InRange(Player.car.position.y, 29f, 30f);
-        Player.Do("wait 1");
+        float stopped = fill.fillAmount;
+        Player.Do("wait 0.5");
         Assert.True(Player.car.position.y > 26f);
+        Assert.Equal(stopped, fill.fillAmount);
 
         Player.Crash();
         Assert.True(Shown("GUIGameOver"));

@@ -22,8 +22,8 @@ static class Player
     {
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(seed);
-        Scenes.Open(scene);
         log.Clear();
+        Scenes.Open(scene);
     }
 
     public static string Do(string line) { return Driver.Do(line); }

@@ -18,10 +18,10 @@ public class SdkTests
     public void AdsSystemStartsTheSdkAndHandsOnItsResults()
     {
         Player.Open(Scenes.Game);
-        AdsSystem ads = AdsSystem.GetInstance();
-        Player.Do("wait 0.1");
         int init = Player.log.FindIndex(l => l.Contains("[ASCSDK] init"));
         Assert.True(init >= 0);
+        AdsSystem ads = AdsSystem.GetInstance();
+        Player.Do("wait 0.1");
         Assert.True(Player.log.FindIndex(l => l.Contains("[ASCSDK] login")) > init);
 
         string pay = null, video = null, callback = null;

@@ -1,13 +1,14 @@
 /*
  * Stand-in for the Unity engine's player loop and services: the life cycle in Unity's order
  * (Awake, OnEnable, Start, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy), scene
- * loading, Time, Input, Application, Debug, PlayerPrefs (in memory), Screen, JsonUtility and
- * SceneManager. Frames is the one addition: the start and the tests run fixed-step frames, feed
- * the touch and keys, and build scenes through it.
+ * loading, Time, Input, Application, Debug, PlayerPrefs (in memory, or in a file that Save writes),
+ * Screen, JsonUtility and SceneManager. Frames is the one addition: the start and the tests run
+ * fixed-step frames, feed the touch and keys, build scenes and keep PlayerPrefs' file through it.
  */
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Encodings.Web;
@@ -40,6 +41,9 @@ namespace UnityEngine
             Input.keyDown[key] = Time.frameCount + 1;
             Input.keyUp[key] = Time.frameCount + 2;
         }
+
+        // PlayerPrefs read from the file, and written to it on Save, as Unity does on a desktop.
+        public static void KeepPrefsIn(string file) { PlayerPrefs.Load(file); }
 
         // Destroys every object, kept ones too, and drops all that is pending: a new world.
         public static void Reset()
@@ -326,12 +330,28 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, object> values = new Dictionary<string, object>();
+        static string file;
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
+        public static void Save()
+        {
+            if (file == null) { return; }
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonSerializer.Serialize(values));
+        }
+
+        internal static void Load(string path)
+        {
+            file = path;
+            if (!File.Exists(file)) { return; }
+            foreach (var pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)))
+            {
+                values[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? pair.Value.GetInt32() : (object)pair.Value.GetString();
+            }
+        }
     }
 
     public static class Screen
