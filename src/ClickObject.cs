@@ -118,10 +118,8 @@ public class ClickObject : MonoBehaviour
         gameData.serverID = 1;//区号
         gameData.serverName = "asc";//区号名称
         gameData.moneyNum = 1;//账户余额
-        // Only the seconds field of the current time is sent, so at 12:30:45 both time values are
-        // "45".
-        gameData.roleCreateTime = System.DateTime.Now.Second.ToString();//创建时间
-        gameData.roleLevelUpTime = System.DateTime.Now.Second.ToString();//等级提升时间
+        gameData.roleCreateTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();//创建时间
+        gameData.roleLevelUpTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();//等级提升时间
 
         ASCSDKInterface.Instance.SubmitGameData(gameData);
     }

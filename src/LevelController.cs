@@ -196,7 +196,7 @@ public class LevelController : SingletonMono<LevelController>
         if (rp.direction == 0)
         {
             zeros += 1;
-            if (UnityEngine.Random.Range(-1, 1) >= 0) dir -= (int)Mathf.Sign((int)dir);
+            if (UnityEngine.Random.Range(-1, 1) >= 0) dir -= Math.Sign(dir);
         }
         else
         {

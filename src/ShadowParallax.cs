@@ -30,6 +30,8 @@ public class ShadowParallax : MonoBehaviour {
             Color c = Color.black;
             c.a = 0.3f;
             spr.color = c;
+        } else {
+            spr = _shadow.GetComponent<SpriteRenderer>();
         }
     }
 

@@ -49,8 +49,8 @@ public class SpawnChance
 
     public int GetItemId()
     {
-        _randomLast = Random.Range(0, _spawnChances.Length);
-        return _spawnChances[_randomLast];
+        _randomLast = _spawnChances[Random.Range(0, _spawnChances.Length)];
+        return _randomLast;
     }
 
     public int GetItemIdNext()

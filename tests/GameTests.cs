@@ -213,6 +213,21 @@ public class GameTests
     }
 
     [Fact]
+    public void ALevelUpPartTurnedSlightlyAlignsTheCarAcrossItsRoad()
+    {
+        Player.Open(Scenes.Game);
+        // A copy a few degrees off upright across the car's way, on a level of its own, its align point right of the car.
+        GameObject part = Object.Instantiate(Player.Find("LevelController").transform.Find("RoadLevelUp").gameObject, null);
+        part.transform.position = new Vector3(0, 3, 10);
+        part.transform.eulerAngles = new Vector3(0, 0, 350);
+        part.SetActive(true);
+        Player.Do("click Play");
+        Assert.True(Player.WaitUntil(() => Shown("PanelLevelUp"), 2));
+        Player.Do("wait 1");
+        Assert.InRange(Player.car.position.x, 0.5f, 1.05f);
+    }
+
+    [Fact]
     public void TheCarChangesLevelAndTheCameraFollowsIt()
     {
         Player.Open(Scenes.Game);

@@ -29,6 +29,12 @@ public class PartsTests
         Transform sprite = Player.Find("CarSprite").transform;
         Transform shadow = sprite.Find("[Generated] Shadow");
         Assert.Equal(new Color(0, 0, 0, 0.3f), shadow.GetComponent<SpriteRenderer>().color);
+        // A copy keeps the shadow it was copied with, and hides it in the shop too.
+        SpriteRenderer copied = Object.Instantiate(sprite.gameObject, null).transform.Find("[Generated] Shadow").GetComponent<SpriteRenderer>();
+        Player.Do("click Shop");
+        Assert.False(copied.enabled);
+        Player.Do("click CloseShop");
+        Assert.True(copied.enabled);
         Player.Do("click Play");
         Player.Do("wait 1");
         Assert.Equal(sprite.position.x + 0.1f, shadow.position.x, 3);
@@ -119,6 +125,19 @@ public class PartsTests
         PoolManager.DisposeAll();
         Frames.Step();
         Assert.True(a == null && b == null);
+    }
+
+    [Fact]
+    public void TheNextPickFollowsTheObjectLastPicked()
+    {
+        Player.Open(Scenes.Game);
+        Transform level = Player.Find("LevelController").transform;
+        // Weights 2 and 1: the table is [0, 0, 1], so its slot 1 holds object 0.
+        var spc = new SpawnChance(new SpawnChanceGameobject[] { level.Find("RoadTurn").GetComponent<RoadPart>(), level.Find("RoadStraight").GetComponent<RoadPart>() });
+        for (int i = 0; i < 20; i++)
+        {
+            Assert.Equal(1 - spc.GetItemId(), spc.GetItemIdNext());
+        }
     }
 
     [Fact]

@@ -409,9 +409,9 @@ namespace Ad
 			//游戏货币数值  String.     此参数为必填参数  不能为空
 			extraGameData.moneyNum = 1;
 			//角色创建时间   时间戳（单位秒）
-			extraGameData.roleCreateTime = DateTime.Now.Second.ToString ();
+			extraGameData.roleCreateTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds ().ToString ();
 			//角色升级时间   时间戳（单位秒）
-			extraGameData.roleLevelUpTime = DateTime.Now.Second.ToString ();
+			extraGameData.roleLevelUpTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds ().ToString ();
 			ASCSDKInterface.Instance.SubmitGameData (extraGameData);
 		}
 
@@ -430,7 +430,7 @@ namespace Ad
 
 		public string GetTimeStampSeconds ()
 		{
-			double _secs = (DateTime.Now - new DateTime (1997, 1, 1)).TotalSeconds;
+			double _secs = (DateTime.UtcNow - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 			return _secs.ToString ();
 		}
 
