@@ -119,7 +119,7 @@ public class LevelController : SingletonMono<LevelController>
         _roadPartCurrent.transform.position = roadpos;
         _roadPartCurrent.transform.rotation = _roadChecker.transform.rotation;
 
-        Transform endPoint = _roadPartCurrent.transform.Find("out").transform;
+        Transform endPoint = _roadPartCurrent.transform.Find("out");
         roadpos = endPoint.position;
         roadrot = endPoint.rotation;
 

@@ -17,7 +17,7 @@ public class Pool
     public Pool(GameObject original, int initialSize)
     {
         m_Original = original;
-        _parent = new GameObject("Pool_" + (original.name) + "_" + Random.Range(0, 10000)).transform;
+        _parent = new GameObject("Pool_" + original.name + "_" + Random.Range(0, 10000)).transform;
         for (int i = 0; i < initialSize; i++)
         {
             InstantiateNewObject();
@@ -26,7 +26,7 @@ public class Pool
 
     GameObject InstantiateNewObject()
     {
-        GameObject go = GameObject.Instantiate(this.m_Original, _parent) as GameObject;
+        GameObject go = GameObject.Instantiate(this.m_Original, _parent);
         // New copies sit at -10000 on each axis and inactive until a caller takes them.
         go.transform.position = Vector3.one * -10000;
         go.name = m_Original.name;
@@ -65,7 +65,7 @@ public class Pool
                 InstantiateNewObject();
             }
         }
-        return _pool[_pointer] as GameObject;
+        return _pool[_pointer];
     }
 
     public void FreeAll()

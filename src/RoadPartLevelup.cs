@@ -21,7 +21,7 @@ public class RoadPartLevelup : MonoBehaviour
     {
         for (int i = 0; i < _starsParent.childCount; i++)
         {
-            _stars.Add(_starsParent.GetChild(i).transform);
+            _stars.Add(_starsParent.GetChild(i));
         }
         if (_colliderIn == null)
         {

@@ -25,6 +25,6 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
         {
             Destroy(_instance.gameObject);
         }
-        _instance = FindObjectOfType<T>() as T;
+        _instance = FindObjectOfType<T>();
     }
 }
