@@ -48,7 +48,7 @@ public class RoadPart : SpawnChanceGameobject
     {
         if (collision.CompareTag("Player"))
         {
-            SingletonMono<LevelController>.instance.EnterSection(id, transform.position, transform.rotation);
+            LevelController.instance.EnterSection(id, transform.position, transform.rotation);
         }
     }
 
@@ -60,7 +60,7 @@ public class RoadPart : SpawnChanceGameobject
         }
         // Example: with id 5 and blocksAfterCar 3, a reported 6 only hides the sling point, while
         // 8 or more starts disabling.
-        if (pos >= id + SingletonMono<LevelController>.instance.blocksAfterCar)
+        if (pos >= id + LevelController.instance.blocksAfterCar)
         {
             Disable();
         }
@@ -71,7 +71,7 @@ public class RoadPart : SpawnChanceGameobject
         // If the camera is not detected it deactivates at once. Otherwise one polling coroutine
         // starts, and _isWaitCamera stops repeated reports from starting more. Coroutines can't
         // start on an inactive object, hence the activeInHierarchy check.
-        if (!SingletonMono<LevelController>.instance.roadChecker.CheckCamera(_check1.position, _check2.position, false))
+        if (!LevelController.instance.roadChecker.CheckCamera(_check1.position, _check2.position, false))
         {
             gameObject.SetActive(false);
         }
@@ -87,7 +87,7 @@ public class RoadPart : SpawnChanceGameobject
         bool isCameraDetected = true;
         while (isCameraDetected && _isWaitCamera)
         {
-            isCameraDetected = SingletonMono<LevelController>.instance.roadChecker.CheckCamera(_check1.position, _check2.position, false);
+            isCameraDetected = LevelController.instance.roadChecker.CheckCamera(_check1.position, _check2.position, false);
             yield return wfs;
         }
         // OnDisable clears _isWaitCamera, so if the section is disabled elsewhere mid-wait the
@@ -103,14 +103,14 @@ public class RoadPart : SpawnChanceGameobject
     {
         // id takes generatedRoadParts as it stands at enable time, so every reuse from the pool
         // gets a new id.
-        id = SingletonMono<LevelController>.instance.generatedRoadParts;
+        id = LevelController.instance.generatedRoadParts;
         if (_direction != 0 && _textCounter)
         {
-            _textCounter.text = SingletonMono<LevelController>.instance.roadTurnsCurrent.ToString();
+            _textCounter.text = LevelController.instance.roadTurnsCurrent.ToString();
         }
         // Added on each enable and removed in OnDisable, so only active sections receive position
         // reports.
-        SingletonMono<LevelController>.instance.onSectionEntered += CheckPosition;
+        LevelController.instance.onSectionEntered += CheckPosition;
         if (_slingPointSprite != null)
         {
             _slingPointSprite.gameObject.SetActive(true);
@@ -120,9 +120,9 @@ public class RoadPart : SpawnChanceGameobject
     private void OnDisable()
     {
         // If no LevelController is found, instance is null and the unsubscription is skipped.
-        if (SingletonMono<LevelController>.instance)
+        if (LevelController.instance)
         {
-            SingletonMono<LevelController>.instance.onSectionEntered -= CheckPosition;
+            LevelController.instance.onSectionEntered -= CheckPosition;
         }
         _isWaitCamera = false;
     }

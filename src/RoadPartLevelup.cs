@@ -45,7 +45,7 @@ public class RoadPartLevelup : MonoBehaviour
             // Example: a z angle of 0, 190 or 350 gives true and passes the align point's x, while 90
             // or 270 gives false and passes its y.
             bool isLeft = Mathf.RoundToInt(transform.eulerAngles.z / 90) % 2 == 0;
-            SingletonMono<Car>.instance.LevelUp(isLeft ? _alignPoint.position.x : _alignPoint.position.y, isLeft, _endPoint.localPosition.y);
+            Car.instance.LevelUp(isLeft ? _alignPoint.position.x : _alignPoint.position.y, isLeft, _endPoint.localPosition.y);
         }
     }
 }

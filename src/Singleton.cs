@@ -11,15 +11,15 @@ public class Singleton<T> where T : class, new()
     {
         get
         {
-            if (Singleton<T>._instance == null)
+            if (_instance == null)
             {
-                Singleton<T>.Initialize();
+                Initialize();
             }
-            return Singleton<T>._instance;
+            return _instance;
         }
     }
     private static void Initialize()
     {
-        Singleton<T>._instance = new T();
+        _instance = new T();
     }
 }
