@@ -7,26 +7,26 @@ using UnityEngine;
 
 public class RoadChecker : MonoBehaviour
 {
-    public bool CheckRoad(Vector2 posx, Vector2 posy, bool isinvert, GameObject exclude = null)
+    public bool CheckRoad(Vector2 corner1, Vector2 corner2, bool isinvert, GameObject exclude = null)
     {
-        var collider = GetOverlapped(posx, posy, isinvert);
+        var collider = GetOverlapped(corner1, corner2, isinvert);
         return DetectTag(collider, "Road", exclude);
     }
 
-    public bool CheckCamera(Vector2 posx, Vector2 posy, bool isinvert)
+    public bool CheckCamera(Vector2 corner1, Vector2 corner2, bool isinvert)
     {
-        var collider = GetOverlapped(posx, posy, isinvert);
+        var collider = GetOverlapped(corner1, corner2, isinvert);
         return DetectTag(collider, "MainCamera");
     }
 
-    private Collider2D[] GetOverlapped(Vector2 posx, Vector2 posy, bool isinvert)
+    private Collider2D[] GetOverlapped(Vector2 corner1, Vector2 corner2, bool isinvert)
     {
         if (isinvert)
         {
-            posx.x *= -1;
-            posy.x *= -1;
+            corner1.x *= -1;
+            corner2.x *= -1;
         }
-        return Physics2D.OverlapAreaAll(transform.position + (Vector3)posx.Rotate(transform.eulerAngles.z), transform.position + (Vector3)posy.Rotate(transform.eulerAngles.z));
+        return Physics2D.OverlapAreaAll(transform.position + (Vector3)corner1.Rotate(transform.eulerAngles.z), transform.position + (Vector3)corner2.Rotate(transform.eulerAngles.z));
     }
 
     private bool DetectTag(Collider2D[] colliders, string tag, GameObject exclude = null)
