@@ -58,7 +58,7 @@ public class TextPrompt : MonoBehaviour
         _text.AddComponent<RectTransform>();
         _text.AddComponent<Text>().color = Color.white;
         _text.GetComponent<Text>().fontSize = 30;
-        _text.GetComponent<Text>().GetComponent<RectTransform>().sizeDelta = new Vector2(200,40);
+        _text.GetComponent<RectTransform>().sizeDelta = new Vector2(200,40);
         _text.transform.SetParent(GameObject.Find("Canvas").transform);
         return _text.transform;
     }

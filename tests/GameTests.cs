@@ -1,5 +1,5 @@
 /*
- * The game scene's jobs, each played through the scene that the start builds.
+ * What the game scene does, each part played through the scene that the start builds.
  */
 using System.Linq;
 using UnityEngine;
